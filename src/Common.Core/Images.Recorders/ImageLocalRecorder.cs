@@ -12,6 +12,19 @@ using System.Collections.Generic;
 
 namespace Common.Core.Images.Recorders
 {
+    public interface IImageLocalRecorder
+    {
+        string GetLocalPathFile();
+        string GetPublicPathFile();
+        string GetFtpDirectoryPath();
+        string GetFtpFilePath();
+        void CreateLocalPath();
+        void SaveFileToLocal();
+        void SaveFileByFtpFromRemote();
+        void SaveFileByFtp(byte[] filedata);
+        void SaveFileByFtpFromBase64(string base64String);
+    }
+
     public abstract class ImageLocalRecorder : IImageLocalRecorder
     {
         #region Logger

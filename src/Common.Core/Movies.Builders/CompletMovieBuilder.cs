@@ -7,10 +7,16 @@ using Common.Providers.Movies;
 using Common.Resources;
 using Emiko.Service.Utilities;
 using Unity;
+using Unity.Resolution;
 using MoreLinq;
 
 namespace Common.Core.Movies.Builders
 {
+    public interface ICompletMovieBuilder
+    {
+        Common.SharedObject.Cinemas.Cinema GetMovie(string movieid);
+    }
+
     public class CompletMovieBuilder : ICompletMovieBuilder
     {
         private readonly IMoviesProvider _moviesProvider;

@@ -9,6 +9,21 @@ using System.Net;
 
 namespace Common.Core.Note
 {
+    public enum CollectionLoaderType
+    {
+        Award,
+        Category
+    }
+
+    public interface ICollectionLoader
+    {
+        string GetImage(string name);
+    }
+
+    public interface ICollectionModel
+    {
+    }
+
     public class CategoriesCollectionModel : ICollectionModel
     {
         public CategoryElement[] Categories { get; set; }

@@ -7,6 +7,11 @@ using Common.SharedObject.Conversations;
 
 namespace Common.Core.Pertinences
 {
+    public interface IPertinenceUserForMovie
+    {
+        int GetPertinence(UserConversations user, Cinema movie);
+    }
+
     public class PertinenceUserForMovie :IPertinenceUserForMovie
     {
         public int GetPertinence(UserConversations user, Cinema movie)

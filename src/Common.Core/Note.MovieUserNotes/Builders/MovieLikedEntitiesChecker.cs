@@ -3,6 +3,12 @@ using Common.SharedObject.Conversations;
 
 namespace Common.Core.Note.Builders
 {
+    public interface IMovieLikedEntitiesChecker
+    {
+        string GetMessage();
+        bool IsValid(UserConversations user);
+    }
+
     public class MovieLikedEntitiesChecker : IMovieLikedEntitiesChecker
     {
         private string _message;

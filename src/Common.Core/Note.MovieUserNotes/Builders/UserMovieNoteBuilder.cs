@@ -17,6 +17,11 @@ using NLog;
 
 namespace Common.Core.Note.Builders
 {
+    public interface IUserMovieNoteBuilder
+    {
+        UserMovieNoteResponse GetNoteResponse(string userid, string movieid);
+    }
+
     public class UserMovieNoteBuilder : IUserMovieNoteBuilder
     {
         #region Params

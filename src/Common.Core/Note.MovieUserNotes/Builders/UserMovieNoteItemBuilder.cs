@@ -6,10 +6,16 @@ using Common.SharedObject;
 using Emiko.Service.Utilities;
 using Emiko.Service.Utilities.Extensions;
 using Unity;
+using Unity.Resolution;
 using NLog;
 
 namespace Common.Core.Note.Builders
 {
+    public interface IUserMovieNoteItemBuilder
+    {
+        UserMovieNoteItemResponse GetNoteItem(string userid, string movieid, Guid noteid);
+    }
+
     public class UserMovieNoteItemBuilder :IUserMovieNoteItemBuilder
     {
         #region Params

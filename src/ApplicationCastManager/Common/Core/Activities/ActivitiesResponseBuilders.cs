@@ -14,7 +14,7 @@ namespace Common.Core.Activities.Builders
     using Containers;
     using Factories;
     using Utilities.DataAcces;
-    using Evrifen.Service.Utilities;
+    using Emiko.Service.Utilities.Extensions;
     using NLog;
     using Unity;
 
@@ -53,7 +53,7 @@ namespace Common.Core.Activities.Builders
 
             var note = UnityContainerCommon
                         .GetContainer()
-                        .Resolve<IItemLikedFinder>(ItemLikedFinderType.UserRoleLiked.ToString(), new Unity.ParameterOverride("user", roleNoter))
+                        .Resolve<IItemLikedFinder>(ItemLikedFinderType.UserRoleLiked.ToString(), new Unity.Resolution.ParameterOverride("user", roleNoter))
                         .Find(movie.GetLink(), localActivity.RoleNote);
 
             var like = note.Likes.FirstOrDefault(a => a.Liker == localActivity.LikerId);
@@ -109,7 +109,7 @@ namespace Common.Core.Activities.Builders
             
             var categoryNote = UnityContainerCommon
                                 .GetContainer()
-                                .Resolve<IItemLikedFinder>(ItemLikedFinderType.UserMovieItem.ToString(), new Unity.ParameterOverride("user", categoryNoter))
+                                .Resolve<IItemLikedFinder>(ItemLikedFinderType.UserMovieItem.ToString(), new Unity.Resolution.ParameterOverride("user", categoryNoter))
                                 .Find(movie.GetLink(), localActivity.CategoryNoteId);
 
             if (categoryNote == null)
@@ -163,7 +163,7 @@ namespace Common.Core.Activities.Builders
 
             var note = UnityContainerCommon
                         .GetContainer()
-                        .Resolve<IItemLikedFinder>(ItemLikedFinderType.UserRoleLiked.ToString(), new Unity.ParameterOverride("user", roleNoter))
+                        .Resolve<IItemLikedFinder>(ItemLikedFinderType.UserRoleLiked.ToString(), new Unity.Resolution.ParameterOverride("user", roleNoter))
                         .Find(movie.GetLink(), localActivity.RoleNote);
 
             return new NoteOnMovieRoleResponse(ActivityResponseFactory.Create(localActivity))
@@ -410,7 +410,7 @@ namespace Common.Core.Activities.Builders
 
             var categoryNote = UnityContainerCommon
                                 .GetContainer()
-                                .Resolve<IItemLikedFinder>(ItemLikedFinderType.UserMovieItem.ToString(), new Unity.ParameterOverride("user", categoryNoter))
+                                .Resolve<IItemLikedFinder>(ItemLikedFinderType.UserMovieItem.ToString(), new Unity.Resolution.ParameterOverride("user", categoryNoter))
                                 .Find(movie.GetLink(), localActivity.CategoryNoteId);
 
             if (categoryNote == null)
@@ -528,7 +528,7 @@ namespace Common.Core.Activities.Builders
 
             var note = UnityContainerCommon
                         .GetContainer()
-                        .Resolve<IItemLikedFinder>(ItemLikedFinderType.UserRoleLiked.ToString(), new Unity.ParameterOverride("user", roleNoter))
+                        .Resolve<IItemLikedFinder>(ItemLikedFinderType.UserRoleLiked.ToString(), new Unity.Resolution.ParameterOverride("user", roleNoter))
                         .Find(movie.GetLink(), localActivity.RoleNote);
 
             var comment = note.Comments.FirstOrDefault(a => a.Id == localActivity.CommentId);

@@ -16,7 +16,7 @@ namespace Common.Core.Activities.Builders
 
         public List<ActivityResponse> GetActivities(string userid, string movieId, int start, int offset)
         {
-            if (Evrifen.Service.Utilities.Utility.IsNullOrEmpty(userid))
+            if (Emiko.Service.Utilities.Utility.IsNullOrEmpty(userid))
                 throw new ArgumentNullException("userid");
 
             var timeline = UserProvider.GetUserByIdentifier(userid);

@@ -9,6 +9,7 @@ using Common.Factories;
 using Common.SharedObject.Conversations;
 using NLog;
 using Unity;
+using Unity.Resolution;
 
 namespace Common.Core.Activities.Builders
 {
