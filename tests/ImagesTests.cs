@@ -21,13 +21,14 @@ namespace Common.Core.Tests
     public sealed class FtpServer : IDisposable
     {
         private readonly Process _server;
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
 
         public FtpServer()
         {
             var host = new Uri(ConfigurationManager.AppSettings["ftp-host"]);
-            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+            Directory.CreateDirectory(_folder);
             _server = Process.Start(new ProcessStartInfo("/usr/bin/python3", string.Format("-m pyftpdlib -i {0} -p {1} -w -d {2} -u {3} -P {4}",
-                host.Host, host.Port, folder, ConfigurationManager.AppSettings["ftp-user"], ConfigurationManager.AppSettings["ftp-password"]))
+                host.Host, host.Port, _folder, ConfigurationManager.AppSettings["ftp-user"], ConfigurationManager.AppSettings["ftp-password"]))
             {
                 UseShellExecute = false,
                 RedirectStandardError = true
@@ -50,6 +51,8 @@ namespace Common.Core.Tests
         public void Dispose()
         {
             _server.Kill();
+            _server.WaitForExit();
+            Directory.Delete(_folder, true);
         }
     }
 
