@@ -7,6 +7,8 @@ namespace Common.SharedObject.Cinemas
 {
     public class Cinema
     {
+        internal const string LinkFormat = "/movies/{0}";
+
         public string Id { get; set; }
         public string Title { get; set; }
         public List<Comment> Comments { get; set; } = new List<Comment>();
@@ -18,7 +20,7 @@ namespace Common.SharedObject.Cinemas
 
         public string GetLink()
         {
-            return string.Format("/movies/{0}", Id);
+            return string.Format(LinkFormat, Id);
         }
     }
 

@@ -62,7 +62,7 @@ namespace Common.SharedObject.Conversations
 
         public string GetLink()
         {
-            return string.Format("/movies/{0}", MovieId);
+            return string.Format(Cinemas.Cinema.LinkFormat, MovieId);
         }
 
         public List<RoleLiked> GetRoles()
