@@ -134,6 +134,8 @@ namespace Common.Core.Tests
             Assert.Equal("bob", comment.Commentator.Name);
             Assert.Equal("ann", comment.CategoryNoter.Name);
             Assert.Empty(builder.GetActivityDatas(_bob.Id, 0, 20));
+            _bob.Subscribtions = new UserSubscribtions { Users = new SubscribtionUsers { Subscriptions = new List<string> { _ann.Id } } };
+            Assert.Equal(_ann.Activities.OrderByDescending(a => a.Date).Select(a => a.Id), builder.GetActivityDatas(_bob.Id, 0, 20).Select(a => a.Id));
         }
 
         [Fact]

@@ -235,10 +235,12 @@ namespace Common.Core.Activities.Builders
             if (user.Contacts == null)
                 throw new NullReferenceException(string.Format("{0} cannot be null", "Contacts"));
 
-            if (user.Contacts.Users == null || !user.Contacts.Users.Any())
-                return new List<ActivityResponse>();
+            IList<UserConversations> contacts;
 
-            var contacts = this.UserProvider.GetUserContacts(user);
+            if (user.Contacts.Users == null || !user.Contacts.Users.Any())
+                contacts = new List<UserConversations>();
+            else
+                contacts = this.UserProvider.GetUserContacts(user);
 
             IList<UserConversations> subscribtions;
 
