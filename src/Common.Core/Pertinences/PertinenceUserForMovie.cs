@@ -16,7 +16,6 @@ namespace Common.Core.Pertinences
     {
         public int GetPertinence(UserConversations user, Cinema movie)
         {
-            var pertinence = 0;
             var favoritesDegrees = new List<int> { 3, 4 };
             
             var categories = movie.Categories.Where(a=> user.CategoriesLikedForMovies.GetElements(favoritesDegrees).Any(b=>string.Equals(a.Name,b,StringComparison.CurrentCultureIgnoreCase))).ToList();
@@ -24,8 +23,7 @@ namespace Common.Core.Pertinences
             var deeps = movie.DeepTags.Where(a => user.TagsLikedForMovies.GetElements(favoritesDegrees).Any(b => string.Equals(a.Label, b, StringComparison.CurrentCultureIgnoreCase))).ToList();
 
             return 
-                pertinence 
-                + (categories.Count*100) 
+                (categories.Count*100) 
                 + (tags.Count*100) 
                 + (deeps.Count*10*deeps.Sum(a=>a.CountIteration));
         }
