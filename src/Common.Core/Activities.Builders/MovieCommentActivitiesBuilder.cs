@@ -19,12 +19,12 @@ namespace Common.Core.Activities.Builders
             if (Emiko.Service.Utilities.Utility.IsNullOrEmpty(userid))
                 throw new ArgumentNullException("userid");
 
-            var timeline = UserProvider.GetUserByIdentifier(userid);
-            if (timeline == null)
+            var user = UserProvider.GetUserByIdentifier(userid);
+            if (user == null)
                 throw new ArgumentNullException(string.Format("user with id {0} does londer exist", userid));
 
             var types = ActivitiesTypesProvider.GetMovieDirectCommentTypes();
-            var list = timeline.Activities
+            var list = user.Activities
                 .Where(a => types.Contains(a.Type))
                 .Where(a => a is IActivityMovie)
                 .Where(a => ((IActivityMovie)a).MovieId == movieId)

@@ -46,10 +46,10 @@ namespace Common.Core.Note
 
         public string GetImage(string name)
         {
-            var collection = Model.Categories.FirstOrDefault(a => name.ToLower().Trim().Contains(a.Category.Name.ToLower().Trim()));
-            return collection == null 
+            var categoryElement = Model.Categories.FirstOrDefault(a => name.ToLower().Trim().Contains(a.Category.Name.ToLower().Trim()));
+            return categoryElement == null 
                 ? ImagesResources.DefaultAward 
-                : $"{ImagesResources.MovieCategories}{collection.Category.Image}";
+                : $"{ImagesResources.MovieCategories}{categoryElement.Category.Image}";
         }
 
         public CategoryCollectionLoader(string pathFile)
